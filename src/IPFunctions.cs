@@ -62,14 +62,14 @@ namespace SqlCustomFunctions
                 byte[] bytes = new byte[16];
                 if (IP.Length > 16)
                 {
-                    // When the input is longer than 16 bytes, only its last 16 bytes are kept.
-                    Array.Copy(IP, IP.Length - 16, bytes, 0, 16);
+                    // When the input is longer than 16 bytes, only its first (low) 16 bytes are kept.
+                    Array.Copy(IP, 0, bytes, 0, 16);
                 }
                 else if (IP.Length < 16)
                 {
-                    // Shorter input is copied to the end of the buffer, with zeros filling the
-                    // front.
-                    Array.Copy(IP, 0, bytes, 16 - IP.Length, IP.Length);
+                    // Shorter input is copied to the start of the buffer, with zeros filling the
+                    // high end.
+                    Array.Copy(IP, 0, bytes, 0, IP.Length);
                 }
                 else
                 {
