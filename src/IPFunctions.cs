@@ -67,9 +67,13 @@ namespace SqlCustomFunctions
                 }
                 else if (IP.Length < 16)
                 {
-                    // Shorter input is copied to the start of the buffer, with zeros filling the
-                    // high end.
+                    // Shorter input is copied to the start of the buffer, and the high end is
+                    // filled as BigInteger sign-extends: with 0xff when the top bit is set, else zeros.
                     Array.Copy(IP, 0, bytes, 0, IP.Length);
+                    for (int i = IP.Length; i < 16 && IP.Length > 0 && IP[IP.Length - 1] >= 0x80; i++)
+                    {
+                        bytes[i] = 0xff;
+                    }
                 }
                 else
                 {
