@@ -21,7 +21,7 @@ namespace SqlCustomFunctions
         {
             // Zero stays the result for unparsable, non-IPv6 or null input, so callers get a
             // single zero byte back instead of an error.
-            BigInteger bVal = (BigInteger)0;
+            BigInteger bVal = 0;
             try
             {
                 IPAddress address = null;
@@ -39,7 +39,7 @@ namespace SqlCustomFunctions
                     bVal = new BigInteger(bytes);
                 }
             }
-            catch { bVal = (BigInteger)0; }
+            catch { bVal = 0; }
 
             // ToByteArray returns the shortest little-endian form, so the result can be shorter
             // than 16 bytes. For example, "::" yields one zero byte.
@@ -54,7 +54,7 @@ namespace SqlCustomFunctions
         [Microsoft.SqlServer.Server.SqlFunction]
         public static SqlString ipBIN16toIPV6(byte[] IP)
         {
-            SqlString val = (SqlString)String.Empty;
+            SqlString val = String.Empty;
             try
             {
                 // A fixed 16-byte buffer is used because IPAddress treats a 16-byte array as IPv6.
@@ -84,9 +84,9 @@ namespace SqlCustomFunctions
                 {
                     Array.Reverse(bytes);
                 }
-                val = (SqlString)new IPAddress(bytes).ToString();
+                val = new IPAddress(bytes).ToString();
             }
-            catch { val = (SqlString)String.Empty; }
+            catch { val = String.Empty; }
             return val;
         }
 
@@ -123,7 +123,7 @@ namespace SqlCustomFunctions
         [Microsoft.SqlServer.Server.SqlFunction]
         public static SqlString ipBIN4toIPV4(byte[] IP)
         {
-            SqlString val = (SqlString)String.Empty;
+            SqlString val = String.Empty;
             try
             {
                 byte[] bytes = new byte[4];
@@ -139,9 +139,9 @@ namespace SqlCustomFunctions
                 {
                     Array.Copy(IP, bytes, 4);
                 }
-                val = (SqlString)new IPAddress(bytes).ToString();
+                val = new IPAddress(bytes).ToString();
             }
-            catch { val = (SqlString)String.Empty; }
+            catch { val = String.Empty; }
 
             return val;
         }
